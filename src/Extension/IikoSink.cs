@@ -1,0 +1,44 @@
+using Resto.Front.Api;
+using Serilog;
+using Serilog.Configuration;
+using Serilog.Core;
+using Serilog.Events;
+using System;
+
+namespace Plugin.Extension {
+
+    /// <summary>
+    /// Пишет события Serilog в лог iikoFront
+    /// </summary>
+    public sealed class IikoSink : ILogEventSink {
+
+        readonly IFormatProvider formatProvider;
+
+        public IikoSink(IFormatProvider formatProvider) {
+            this.formatProvider = formatProvider;
+        }
+
+        public void Emit(LogEvent logEvent) {
+            var message = logEvent.RenderMessage(formatProvider);
+            if (logEvent.Level >= LogEventLevel.Error) {
+                PluginContext.Log.Error(message, logEvent.Exception);
+            }
+            else if (logEvent.Level == LogEventLevel.Warning) {
+                PluginContext.Log.Warn(message);
+            }
+            else {
+                PluginContext.Log.Info(message);
+            }
+        }
+
+    }
+
+    public static class IikoSinkExtensions {
+
+        public static LoggerConfiguration IikoSink(this LoggerSinkConfiguration writeTo, IFormatProvider formatProvider) {
+            return writeTo.Sink(new IikoSink(formatProvider));
+        }
+
+    }
+
+}
