@@ -7,29 +7,39 @@ namespace Resto.Front.Api {
     }
 
     public interface ILog {
+
         void Info(string message);
         void Warn(string message);
         void Error(string message, Exception exception);
+
     }
 
     public interface IOperationService {
+
         Terminal GetHostTerminal();
         Restaurant GetHostRestaurant();
+
     }
 
     public sealed class Terminal {
+
         public Guid Id { get; } = Guid.NewGuid();
         public string Name { get; set; }
+
     }
 
     public sealed class Restaurant {
+
         public string Name { get; set; }
         public string DepartmentCode { get; set; }
+
     }
 
     public static class PluginContext {
+
         public static ILog Log { get; set; }
         public static IOperationService Operations { get; set; }
+
     }
 
     public sealed class ConsoleHost : ILog, IOperationService {
@@ -55,7 +65,9 @@ namespace Resto.Front.Api {
 namespace Resto.Front.Api.Attributes {
 
     public sealed class PluginLicenseModuleIdAttribute : Attribute {
+
         public PluginLicenseModuleIdAttribute(int moduleId) { }
+
     }
 
 }

@@ -8,8 +8,10 @@ using System;
 namespace Sentry.Serilog {
 
     public sealed class SentrySerilogOptions : SentryOptions {
+
         public LogEventLevel MinimumBreadcrumbLevel { get; set; }
         public LogEventLevel MinimumEventLevel { get; set; }
+
     }
 
     public static class SentrySinkExtensions {
